@@ -217,12 +217,12 @@ namespace Enterprise.Ui.Mmc.Common.View
 
         private static RoutedCommand SetupModificationCommand(string commandName, int deltaValue, Key key)
         {
-            var increaseCommand = new RoutedCommand(commandName, typeof(TimePicker));
+            var command = new RoutedCommand(commandName, typeof(TimePicker));
             // A class binding, so every instance handles the command and each one changes only its
             // own focused part.
-            CommandManager.RegisterClassCommandBinding(typeof(TimePicker), new CommandBinding(increaseCommand, (sender, _) => ((TimePicker)sender).ModifyTimePartThatHasFocus(deltaValue)));
-            CommandManager.RegisterClassInputBinding(typeof(TimePicker), new InputBinding(increaseCommand, new KeyGesture(key)));
-            return increaseCommand;
+            CommandManager.RegisterClassCommandBinding(typeof(TimePicker), new CommandBinding(command, (sender, _) => ((TimePicker)sender).ModifyTimePartThatHasFocus(deltaValue)));
+            CommandManager.RegisterClassInputBinding(typeof(TimePicker), new InputBinding(command, new KeyGesture(key)));
+            return command;
         }
 
         private static void SetFocusToSelfIfUnfocusableChildElementIsClicked(object sender, MouseButtonEventArgs eventArgs)
@@ -293,7 +293,7 @@ namespace Enterprise.Ui.Mmc.Common.View
                 case TimePickerMode.TimeOfDay:
                     // Clamps to 0:00-23:59:59, so an interval longer than a day still shows as a
                     // valid time of day.
-                    var correctedValue = Value.GetValueInRange(TimeSpan.Zero, TwentyFourHours);
+                    var correctedValue = Value.GetValueInRange(TimeSpan.Zero, LatestTimeOfDay);
 
                     var newHourAndMeridiem = _formatInfoHelper.RecalculateHoursFrom24FormatToCurrentFormat(correctedValue.Hours);
                     // Таймпикер либо обновляет значение по пользовательскому вводу, но тогда значение всегда кратно 1,
@@ -356,8 +356,8 @@ namespace Enterprise.Ui.Mmc.Common.View
         }
 
         /// <summary>
-        /// Despite the name, this is 23:59:59, the latest time of day the picker shows.
+        /// 23:59:59, the latest time of day the picker shows.
         /// </summary>
-        private static readonly TimeSpan TwentyFourHours = new TimeSpan(23, 59, 59);
+        private static readonly TimeSpan LatestTimeOfDay = new TimeSpan(23, 59, 59);
     }
 }
