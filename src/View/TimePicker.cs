@@ -94,7 +94,7 @@ namespace Enterprise.Ui.Mmc.Common.View
             // The starting hour range follows the culture's clock, and RefreshState resets it
             // whenever Mode changes.
             Hours = new NumericUpDown(_formatInfoHelper.MinimumHours, _formatInfoHelper.MaximumHours) { FormatWithLeadingZeroes = true };
-            Minutes = new NumericUpDown(0, 59) { FormatWithLeadingZeroes = true };
+            Minutes = new NumericUpDown(DateTimeFormatInfoHelper.MinimumMinutes, DateTimeFormatInfoHelper.MaximumMinutes) { FormatWithLeadingZeroes = true };
             // Keys are the template part names that TimePickerVisualState reports, so Up/Down act
             // on the focused part. The meridiem entry ignores the delta because any step just
             // flips AM/PM.
@@ -257,7 +257,7 @@ namespace Enterprise.Ui.Mmc.Common.View
                 case TimePickerMode.TimeOfDay:
                     Hours.Minimum = _formatInfoHelper.MinimumHours;
                     Hours.Maximum = _formatInfoHelper.MaximumHours;
-                    Minutes.Maximum = 59;
+                    Minutes.Maximum = DateTimeFormatInfoHelper.MaximumMinutes;
                     break;
 
                 case TimePickerMode.Interval:
@@ -267,7 +267,7 @@ namespace Enterprise.Ui.Mmc.Common.View
                     Hours.Maximum = Math.Min((int)Maximum.TotalHours, 99);
                     // Example: Maximum 0:30 gives TotalMinutes 30, so minutes stop at 30. Any
                     // Maximum of an hour or more gives 59.
-                    Minutes.Maximum = Math.Min((int)Maximum.TotalMinutes, 59);
+                    Minutes.Maximum = Math.Min((int)Maximum.TotalMinutes, DateTimeFormatInfoHelper.MaximumMinutes);
                     break;
                 // ReSharper restore PossibleNullReferenceException
                 default:
