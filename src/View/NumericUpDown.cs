@@ -116,7 +116,7 @@ namespace Enterprise.Ui.Mmc.Common.View
 
             // Listen for mouse button down to set focus.
             EventManager.RegisterClassHandler(
-                thisType, Mouse.MouseDownEvent, new MouseButtonEventHandler(OnMouseLeftButtonDown), true);
+                thisType, Mouse.MouseDownEvent, new MouseButtonEventHandler(OnMouseButtonDown), true);
 
             // Reset the DefaultStyleKey so the default style of this type is used.
             DefaultStyleKeyProperty.OverrideMetadata(thisType, new FrameworkPropertyMetadata(thisType));
@@ -291,9 +291,9 @@ namespace Enterprise.Ui.Mmc.Common.View
             return Math.Min(this.Maximum, Math.Max(this.Minimum, value));
         }
 
-        private static void OnMouseLeftButtonDown(object sender, MouseButtonEventArgs eventArgs)
+        private static void OnMouseButtonDown(object sender, MouseButtonEventArgs eventArgs)
         {
-            var numericUpDown = ((NumericUpDown)sender);
+            var numericUpDown = (NumericUpDown)sender;
             if (!numericUpDown.IsKeyboardFocusWithin)
             {
                 // A click that was already handled stays handled. Otherwise it counts as handled
@@ -332,27 +332,26 @@ namespace Enterprise.Ui.Mmc.Common.View
 
         private static void OnIncreaseCommand(object sender, ExecutedRoutedEventArgs unused)
         {
-            var numericUpdown = sender as NumericUpDown;
-            if (numericUpdown != null)
+            var numericUpDown = sender as NumericUpDown;
+            if (numericUpDown != null)
             {
-                numericUpdown.OnIncrease();
+                numericUpDown.OnIncrease();
             }
         }
 
         private static void OnDecreaseCommand(object sender, ExecutedRoutedEventArgs unused)
         {
-            var numericUpdown = sender as NumericUpDown;
-            if (numericUpdown != null)
+            var numericUpDown = sender as NumericUpDown;
+            if (numericUpDown != null)
             {
-                numericUpdown.OnDecrease();
+                numericUpDown.OnDecrease();
             }
         }
 
         private static int GetMaxDigits(int maxValue)
         {
             // 100 gives floor(2) + 1 = 3, and 99 gives floor(1.99) + 1 = 2.
-            var digitCount = (int)Math.Log10(maxValue) + 1;
-            return digitCount;
+            return (int)Math.Log10(maxValue) + 1;
         }
 
         private void OnIncrease()
