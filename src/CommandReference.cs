@@ -98,7 +98,7 @@ namespace Enterprise.Ui.Mmc.Common
             DependencyObject dependencyObject,
             DependencyPropertyChangedEventArgs propertyChangedEventArgs)
         {
-            var commandReference = ((CommandReference)dependencyObject);
+            var commandReference = (CommandReference)dependencyObject;
             var oldCommand = propertyChangedEventArgs.OldValue as ICommand;
             var newCommand = propertyChangedEventArgs.NewValue as ICommand;
             // The old command must be released before the new one is hooked. Otherwise a replaced

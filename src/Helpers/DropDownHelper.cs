@@ -99,8 +99,7 @@ namespace Enterprise.Ui.Mmc.Common.Helpers
 
         private static void DropDownChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            var owner = (TControl)d;
-            OnDropDownChanged(owner, e);
+            OnDropDownChanged((TControl)d, e);
         }
 
         private static void OnDropDownChanged(TControl contextMenuOwner, DependencyPropertyChangedEventArgs e)

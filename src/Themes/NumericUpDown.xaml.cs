@@ -15,7 +15,7 @@ namespace Enterprise.Ui.Mmc.Common.Themes
         /// </summary>
         public static void ProcessUpDownTextBoxLostFocus(object sender, Func<FrameworkElement, View.NumericUpDown> numericUpDownControlTemplatedParentRetriever)
         {
-            var upDownTextBox = Guard.GetNotNull((sender as FrameworkElement), "sender should be castable to FrameworkElement");
+            var upDownTextBox = Guard.GetNotNull(sender as FrameworkElement, "sender should be castable to FrameworkElement");
             var numericUpDown = numericUpDownControlTemplatedParentRetriever(upDownTextBox);
             if (numericUpDown == null)
             {
@@ -40,7 +40,7 @@ namespace Enterprise.Ui.Mmc.Common.Themes
 
         private static View.NumericUpDown GetNumericUpDown(object sender)
         {
-            var element = Guard.GetNotNull((sender as FrameworkElement), "sender should be castable to FrameworkElement");
+            var element = Guard.GetNotNull(sender as FrameworkElement, "sender should be castable to FrameworkElement");
             // The text box is the root of the NumericUpDown control template, so its
             // TemplatedParent is the control.
             return (View.NumericUpDown)element.TemplatedParent;
