@@ -35,7 +35,7 @@ namespace Enterprise.Ui.Mmc.Common.Themes
         public static void CorrectValueInNumericUpDownTextBox(RoutedEventArgs eventArgs, View.NumericUpDown numericUpDown)
         {
             var textBox = Guard.GetNotNull(eventArgs.OriginalSource as TextBox, "OriginalSource should be castable to Textbox");
-            ProcessTextboxValueCorrecton(numericUpDown, textBox);
+            ProcessTextboxValueCorrection(numericUpDown, textBox);
         }
 
         private static View.NumericUpDown GetNumericUpDown(object sender)
@@ -77,10 +77,10 @@ namespace Enterprise.Ui.Mmc.Common.Themes
             {
                 return;
             }
-            ProcessTextboxValueCorrecton(numericUpDown, (TextBox)sender);
+            ProcessTextboxValueCorrection(numericUpDown, (TextBox)sender);
         }
 
-        private static void ProcessTextboxValueCorrecton(View.NumericUpDown numericUpDown, TextBox textBox)
+        private static void ProcessTextboxValueCorrection(View.NumericUpDown numericUpDown, TextBox textBox)
         {
             int intValue;
             // Empty or non-numeric text is left as is, and lost focus later restores a valid
