@@ -52,9 +52,7 @@ namespace Enterprise.Ui.Mmc.Common.Helpers
         /// <returns>A <see cref="System.String"/> that represents this instance.</returns>
         public override string ToString()
         {
-            // The "{00}" placeholder means argument index 0 and does not pad, so hour 9 prints as
-            // "9 AM" and not "09 AM".
-            return string.Format("{00} {1}", Hours, Meridiem);
+            return string.Format("{0} {1}", Hours, Meridiem);
         }
 
         private static void Validate(int hours, string meridiem)
