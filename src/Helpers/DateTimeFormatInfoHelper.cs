@@ -6,7 +6,7 @@ namespace Enterprise.Ui.Mmc.Common.Helpers
 
     /// <summary>
     /// Helps <seealso cref="DateTimeFormatInfo"/> to calculate 
-    /// different parts of DateTime showed by FlatTimePicker control.
+    /// different parts of DateTime showed by TimePicker control.
     /// </summary>
     public sealed class DateTimeFormatInfoHelper
     {
@@ -58,7 +58,7 @@ namespace Enterprise.Ui.Mmc.Common.Helpers
         /// </summary>
         /// <param name="dateTimeFormatInfo">The 
         /// <seealso cref="DateTimeFormatInfo"/> to help with calculates in 
-        /// the FlatTimePicker.</param>
+        /// the TimePicker.</param>
         public DateTimeFormatInfoHelper(DateTimeFormatInfo dateTimeFormatInfo)
         {
             _dateTimeFormatInfo = dateTimeFormatInfo;

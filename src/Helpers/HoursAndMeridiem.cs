@@ -4,7 +4,7 @@ namespace Enterprise.Ui.Mmc.Common.Helpers
     using Enterprise.Common;
 
     /// <summary>
-    /// Represents Hours and Meridiem in format suitable for FlatTimePicker.
+    /// Represents Hours and Meridiem in format suitable for TimePicker.
     /// </summary>
     public struct HoursAndMeridiem
     {
